@@ -1,0 +1,7 @@
+namespace CompanyPhoneList {
+    
+    
+    public partial class CompanyPhoneList {
+        protected System.Web.UI.HtmlControls.HtmlHead Head1;
+    }
+}

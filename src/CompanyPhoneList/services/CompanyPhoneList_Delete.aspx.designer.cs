@@ -1,0 +1,6 @@
+namespace CompanyPhoneList.services {
+    
+    
+    public partial class CompanyPhoneList_Delete {
+    }
+}
