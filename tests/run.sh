@@ -34,24 +34,25 @@ check() { # check NAME TEXT PATTERN: TEXT holds the fixed string PATTERN
     else failed=$((failed + 1)); echo "FAIL - $1: no '$3' in:"; echo "$2" | head -40; fi
 }
 field() { grep -o "<input[^>]* id=\"$1\"[^>]*>" <<<"$2" | sed -n 's/.* value="\([^"]*\)".*/\1/p'; }
-save() { # save URL SURNAME NAME: the Edit page's postback with its own hidden fields
+save() { # save URL SURNAME NAME [OFFICE]: the Edit page's postback with its own hidden fields
     local page
     page=$(curl -s "$1")
     curl -s "$1" --data-urlencode "__VIEWSTATE=$(field __VIEWSTATE "$page")" \
         --data-urlencode "__EVENTVALIDATION=$(field __EVENTVALIDATION "$page")" \
         --data-urlencode btSave=Save --data-urlencode "tbSurname=$2" --data-urlencode "tbName=$3" \
-        --data-urlencode tbOfficeNo=101 --data-urlencode tbPhoneNo=555-0101
+        --data-urlencode "tbOfficeNo=${4:-101}" --data-urlencode tbPhoneNo=555-0101
 }
 
 check "list: empty list on a new site" "$(curl -s "$url/")" "items:[]"
 check "list: data file created" "$(ls "$site/App_Data")" "PhoneList.xml"
 
-check "add: new record" "$(save "$edit" "O'Hara" Ann)" '"id":"1"}'
+check "add: new record, backslash escaped" "$(save "$edit" "O'Hara" Ann 'B\101')" \
+    '"officeNo":"B\\101","phoneNo":"555-0101","id":"1"}'
 out=$(save "$edit" Smith Bob)
 check "add: next id" "$out" '"id":"2"}'
 check "add: calls the list page" "$out" "parent.newRecordSaved(retVal);"
-check "list: saved records, quote escaped" "$(curl -s "$url/CompanyPhoneList.aspx")" \
-    '{"id":"1","name":"Ann","surname":"O\'"'"'Hara","officeNo":"101","phoneNo":"555-0101"},{"id":"2"'
+check "list: saved records, quote and backslash escaped" "$(curl -s "$url/CompanyPhoneList.aspx")" \
+    '{"id":"1","name":"Ann","surname":"O\'"'"'Hara","officeNo":"B\\101","phoneNo":"555-0101"},{"id":"2"'
 
 out=$(curl -s "$edit?id=2")
 check "edit: form filled" "$(field tbSurname "$out") $(field tbName "$out") $(field tbOfficeNo "$out") $(field tbPhoneNo "$out")" \

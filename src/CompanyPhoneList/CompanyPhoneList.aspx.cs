@@ -74,10 +74,12 @@ namespace CompanyPhoneList
 
         private string enq(string txt)
         {
-            string enc = txt.Replace("\"", "\\\"");
+            string enc = txt.Replace("\\", "\\\\");
+            enc = enc.Replace("\"", "\\\"");
             enc = enc.Replace("'", "\\'");
             enc = enc.Replace("\n", "\\\n");
             enc = enc.Replace("\r", "\\\r");
+            enc = enc.Replace("<", "\\u003c");
             return "\"" + enc + "\"";
         }
     }

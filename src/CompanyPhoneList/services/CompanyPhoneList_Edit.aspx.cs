@@ -164,10 +164,12 @@ namespace CompanyPhoneList.services
 
         private string encodeJsonSpecialChars(string txt)
         {
-            string enc = txt.Replace("\"", "\\\"");
+            string enc = txt.Replace("\\", "\\\\");
+            enc = enc.Replace("\"", "\\\"");
             enc = enc.Replace("'", "\\'");
             enc = enc.Replace("\n", "\\\n");
             enc = enc.Replace("\r", "\\\r");
+            enc = enc.Replace("<", "\\u003c");
             return enc;
         }
     }
