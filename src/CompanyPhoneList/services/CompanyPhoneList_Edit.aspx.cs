@@ -131,7 +131,7 @@ namespace CompanyPhoneList.services
                     sb.Append("\",\"phoneNo\":\"");
                         sb.Append(encodeJsonSpecialChars(tbPhoneNo.Text));
                     sb.Append("\",\"id\":\"");
-                        sb.Append(id.ToString());
+                        sb.Append(id);
                     sb.Append("\"}");
 
                     Page.ClientScript.RegisterClientScriptBlock(
